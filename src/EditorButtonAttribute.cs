@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Only valid on fields; marks one for an inspector button in the editor.
+/// Valid on fields and methods; marks one for an inspector button in the editor.
 /// </summary>
-[AttributeUsage(AttributeTargets.Field)]
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Method)]
 public class EditorButtonAttribute : PropertyAttribute {
 
 }

@@ -122,7 +122,7 @@ public class Level : MonoBehaviour
 
     #region Public Functions
 
-    public void Init(LevelController levelController, Color paintColor, Color waterColor, bool hFlip, bool vFlip, bool whiteFill = false)
+    public void Init(LevelController levelController, Color paintColor, Color waterColor, bool hFlip, bool vFlip, bool whiteBG = false)
     {
         // Flips run before BuildLevel so tiles are built from the flipped data.
         if (hFlip) HFlip();
@@ -133,7 +133,7 @@ public class Level : MonoBehaviour
         m_PaintColor = paintColor;
         m_WaterColor = waterColor;
 
-        if (whiteFill) BuildWalls();
+        if (whiteBG) BuildWalls();
 
         m_StarsCollected = new bool[3];
     }

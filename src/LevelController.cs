@@ -254,7 +254,7 @@ public class LevelController : MonoBehaviour {
 			else {
 				InitiateQueues(0);
 				ChooseColour();
-				m_CurrentLevel.Init(this, m_Colors[m_ColorIndex].PaintColor, m_Colors[m_ColorIndex].WaterColor, wrongColor: false, startDouble: false, whiteBG: m_WhiteBackground);
+				m_CurrentLevel.Init(this, m_Colors[m_ColorIndex].PaintColor, m_Colors[m_ColorIndex].WaterColor, hFlip: false, vFlip: false, whiteBG: m_WhiteBackground);
 			}
 		}
 

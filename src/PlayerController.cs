@@ -125,11 +125,11 @@ public class PlayerController : MonoBehaviour
 
   public void Init(Level level, Color color, SkinData activeSkin = null, bool breakableWalls = false)
   {
-    // EndCoroutines stops any rebound or sink still running. Its SetPosition skips placement while
-    // no level is assigned.
+    // EndCoroutines stops any rebound or sink still running. Its SetPosition re-places the ball with
+    // the new level's size, so the level is set first; placement is skipped while there is none.
     m_BreakableWalls = breakableWalls;
-    EndCoroutines();
     m_CurrentLevel = level;
+    EndCoroutines();
     ChangeColor(color);
     m_Cinematic    = false;
     if (m_SplashPFX)
@@ -189,6 +189,7 @@ public class PlayerController : MonoBehaviour
       if (m_InputEnabled)
       {
         GetInput();
+        GetKeyboardInput();
       }
     }
     else
@@ -238,7 +239,7 @@ public class PlayerController : MonoBehaviour
   /// With showPFX false, the trail and splats are off during the jump so they do not streak, then
   /// switched back on. With no level, only m_Coords changes and the effects stay off.
   /// </summary>
-  public void SetPosition(Level level, Vector2Int coords, bool paint, bool showPFX)
+  public void SetPosition(Level level, Vector2Int coords, bool paint = false, bool showPFX = false)
   {
     if (!showPFX)
     {

@@ -1,4 +1,3 @@
-using DallaVo.Storage.Cloud;
 using DallaVo.Ui;
 using System.Collections;
 using TMPro;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Game;
-using DallaVo.GameServices.Achievements;
-using DallaVo.Storage.Cloud;
 using DallaVo.Localisation;
 using Template;
 

@@ -1,5 +1,5 @@
 using Game;
-using DallaVo.Storage.Cloud;
+using Template;
 using DallaVo.Ui;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Voodoo.Sauce.ModularSauce;
-using Voodoo.Sauce.ModularSauce.Modules;
 using Voodoo.Sauce.Internal;
 
 namespace Template

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Purchasing.Security;
 using System;
 using UnityEngine.Purchasing;
 using Template.VoodooHelper;

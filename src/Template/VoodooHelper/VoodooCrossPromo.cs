@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Voodoo.Sauce.Internal;
-using Voodoo.Sauce.ModularSauce;
-using Voodoo.Sauce.ModularSauce.Modules;
-using Voodoo.Sauce.ModularSauce.Modules.CrossPromo;
 using DallaVo.Ui;
 
 namespace Template.VoodooHelper

@@ -1,6 +1,5 @@
 using UnityEngine.Purchasing;
 using Voodoo.Sauce.Internal;
-using Voodoo.Sauce.ModularSauce;
 using DallaVo;
 
 namespace Template.VoodooHelper

@@ -1,0 +1,7 @@
+namespace DallaVo
+{
+	public enum ColorMode
+	{
+		Multiply,
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+namespace DallaVo.Ui
+{
+	[Serializable]
+	public class FloatValue
+	{
+	}
+}

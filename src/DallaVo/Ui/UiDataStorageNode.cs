@@ -1,0 +1,7 @@
+using UnityEngine;
+namespace DallaVo.Ui
+{
+	public class UiDataStorageNode : MonoBehaviour
+	{
+	}
+}

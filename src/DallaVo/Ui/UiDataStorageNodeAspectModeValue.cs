@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+namespace DallaVo.Ui
+{
+	public class UiDataStorageNodeAspectModeValue : UiDataStorageNodeValue<AspectRatioFitter.AspectMode>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DallaVo.Ui
+{
+	public class UiDataStorageNodeRawText : UiDataStorageNode
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace DallaVo.Utilities.Adverts
+{
+	/// <summary>
+	/// The kind of id a test device is registered with.
+	/// </summary>
+	public enum AdTestDeviceType
+	{
+	}
+}

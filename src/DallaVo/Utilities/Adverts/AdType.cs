@@ -1,0 +1,9 @@
+namespace DallaVo.Utilities.Adverts
+{
+	public enum AdType
+	{
+		Banner,
+		Interstitial,
+		VideoReward,
+	}
+}

@@ -1,0 +1,6 @@
+namespace DallaVo.Utilities.Adverts
+{
+	public enum BannerPosition
+	{
+	}
+}

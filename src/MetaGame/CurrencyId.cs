@@ -1,0 +1,7 @@
+namespace MetaGame
+{
+    public enum CurrencyId
+    {
+        Coins,
+    }
+}
