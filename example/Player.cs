@@ -48,16 +48,17 @@ namespace Example
 
         /// <summary>
         /// "Component.Method": finds the scene object of that type, active or not, and calls the
-        /// method, public or not (static ones too), with the argument when given: the scene object
-        /// of the component type so named, else the text converted to the parameter's type (so
-        /// "Toggle.set_isOn false" flips the toggle). Optional parameters take their defaults.
+        /// method, public or not (static ones too), with the arguments given: for a component
+        /// parameter the scene object of the type so named, else the text converted to the
+        /// parameter's type, so Press("Toggle.set_isOn", "false") flips the toggle. Parameters left out
+        /// take their defaults.
         /// </summary>
-        public static object Press(string target, string argument = null)
+        public static object Press(string target, params string[] texts)
         {
             int dot = target.LastIndexOf('.');
             Type type = ComponentType(target.Substring(0, dot));
             string name = target.Substring(dot + 1);
-            int given = argument == null ? 0 : 1;
+            int given = texts.Length;
             MethodInfo method = null;
             for (Type t = type; t != null && method == null; t = t.BaseType)
             {
@@ -77,7 +78,7 @@ namespace Example
                     throw new ArgumentException("no " + type.Name + " in the scene");
                 }
             }
-            object[] arguments = method.GetParameters().Select((p, i) => i < given ? Argument(argument, p.ParameterType) : p.DefaultValue).ToArray();
+            object[] arguments = method.GetParameters().Select((p, i) => i < given ? Argument(texts[i], p.ParameterType) : p.DefaultValue).ToArray();
             try
             {
                 return method.Invoke(instance, arguments);
@@ -91,7 +92,7 @@ namespace Example
 
         /// <summary>
         /// Runs frames until the game waits for the player: at least a second, then until the ball
-        /// has stood still and LevelController has had nothing pending for half a second (so a bridge
+        /// has stood still and LevelController has had nothing pending for a second (so a bridge
         /// has finished opening), at most 8 seconds in all.
         /// </summary>
         public static void RunUntilIdle()
@@ -113,7 +114,7 @@ namespace Example
                 {
                     busy = Time.time;
                 }
-                return Time.time - busy >= 0.5f;
+                return Time.time - busy >= 1f;
             }, 7f);
         }
 

@@ -19,7 +19,7 @@ namespace Example
     /// </summary>
     internal static class Program
     {
-        const string Usage = "commands: up | down | left | right | key NAME | tap | wait SECONDS | press Component.Method [Component] | debug OPTION VALUE | quit";
+        const string Usage = "commands: up | down | left | right | key NAME | tap | wait SECONDS | press Component.Method [ARGUMENT ...] | debug OPTION VALUE | quit";
 
         /// <summary>
         /// The Animator bools the scripts set.
@@ -62,7 +62,7 @@ namespace Example
                 UnityEngine.Random.InitState(seed.Value);
             }
             Debug.Logged += (type, message) => Logs.Add((type == LogType.Log ? "[log] " : type == LogType.Warning ? "[warning] " : "[error] ") + message);
-            Console.WriteLine("paint: " + string.Join(" ", Enum.GetNames(typeof(Colors.colorNames)).Select((name, i) => GameScene.PaintLetters[i] + "=" + name)) + "; O ball, * star, B block, ~ invisible floor");
+            Console.WriteLine("paint: " + string.Join(" ", Enum.GetNames(typeof(Colors.colorNames)).Select((name, i) => GameScene.PaintLetters[i] + "=" + name)) + "; O ball, * star, B block, ~ invisible floor, % damaged wall, x broken wall");
             Console.WriteLine(Usage);
             Run(() => Player.RunUntilIdle());
             Print(scene);
@@ -118,7 +118,7 @@ namespace Example
                     EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "press":
-                    Player.Press(words[1], words.Length > 2 ? words[2] : null);
+                    Player.Press(words[1], words[2..]);
                     break;
                 case "debug":
                     DebugManager.SetOption(scene.LevelController, string.Join(" ", words[1..^1]), words[^1]);
@@ -206,7 +206,7 @@ namespace Example
             {
                 status += " | ball " + GameScene.Get<string>(scene.Player, "m_CurrentSkin");
             }
-            status += " | premium " + (VoodooSauce.IsPremium() ? "yes" : "no") + " | vibrations " + Handheld.VibrateCount;
+            status += " | premium " + (VoodooSauce.IsPremium() ? "yes" : "no") + " | interstitials " + VoodooSauce.InterstitialsShown + " | videos " + VoodooSauce.RewardedVideosShown + " | vibrations " + Handheld.VibrateCount;
             Console.WriteLine(status);
         }
     }

@@ -107,14 +107,18 @@ namespace UnityEngine
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
-            if (!(m_Parent is null))
+            // The same parent keeps the child's place among its siblings.
+            if (!ReferenceEquals(parent, m_Parent))
             {
-                m_Parent.m_Children.Remove(this);
-            }
-            m_Parent = parent;
-            if (!(parent is null))
-            {
-                parent.m_Children.Add(this);
+                if (!(m_Parent is null))
+                {
+                    m_Parent.m_Children.Remove(this);
+                }
+                m_Parent = parent;
+                if (!(parent is null))
+                {
+                    parent.m_Children.Add(this);
+                }
             }
             if (worldPositionStays)
             {
