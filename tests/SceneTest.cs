@@ -84,6 +84,34 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Swipes a solution written for the unflipped level, mirrored as the level was flipped.
+        /// </summary>
+        protected void Play(string solution)
+        {
+            Level level = LevelController.CurrentLevel;
+            LevelData prefab = Scene.Levels.First(l => l.name == level.name).levelData;
+            LevelData data = level.levelData;
+            bool[] flips = { false, true };
+            foreach (bool h in flips)
+            {
+                foreach (bool v in flips)
+                {
+                    bool same = data.Start == new Vector2Int(h ? data.Cols - 1 - prefab.Start.x : prefab.Start.x, v ? data.Rows - 1 - prefab.Start.y : prefab.Start.y);
+                    for (int i = 0; same && i < data.Tiles.Length; i++)
+                    {
+                        int x = i % data.Cols, y = i / data.Cols;
+                        same = data.Tiles[i] == prefab.Tiles[(v ? data.Rows - 1 - y : y) * data.Cols + (h ? data.Cols - 1 - x : x)];
+                    }
+                    if (same)
+                    {
+                        Swipe(solution.Split(' ').Select(d => h && d == "left" ? "right" : h && d == "right" ? "left" : v && d == "up" ? "down" : v && d == "down" ? "up" : d).ToArray());
+                        return;
+                    }
+                }
+            }
+        }
+
         protected static Vector2Int Direction(string name)
         {
             switch (name)

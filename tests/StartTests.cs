@@ -22,5 +22,15 @@ namespace Tests
             Assert.Equal("LEVEL 3", GameScene.Get<TextMeshProUGUI>(Scene.UIController, "m_LevelDisplayText").text);
             Assert.False(Scene.LoadingScreen.gameObject.activeSelf);
         }
+    
+        [Fact]
+        public void SolvingTheLevelCompletesItAndLoadsTheNext()
+        {
+            Start();
+            Dismiss();
+            Play("right left down right up left down up left");
+            Assert.Equal(1, Scene.GameManager.Level);
+            Assert.Equal("stars", LevelController.CurrentLevel.name);
+        }
     }
 }
