@@ -22,14 +22,28 @@ namespace Tests
             Assert.Equal("LEVEL 3", GameScene.Get<TextMeshProUGUI>(Scene.UIController, "m_LevelDisplayText").text);
             Assert.False(Scene.LoadingScreen.gameObject.activeSelf);
         }
-    
+
         [Fact]
-        public void SolvingTheLevelCompletesItAndLoadsTheNext()
+        public void SolvedLevelShowsTheBannerBouncesThenSavesReportsAndLoadsTheNext()
         {
+            Start(savedLevel: 4);
+            Dismiss();
+            Play("up right down left up left down left right");
+            Assert.True(Fired("Complete Banner", "Complete"));
+            Assert.True(Fired("Perfect", "Perfect"));
+            Assert.Contains("levelcomplete", Scene.Player.GetComponent<Animator>().FiredTriggers);
+            Assert.NotEqual("boss_spiral", LevelController.CurrentLevel.name);
+            Assert.Equal(LevelController.CurrentLevel.StartPos, Scene.Player.Coords);
+            PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+            Assert.Equal(5, PlayerPrefs.GetInt("level"));
+            Assert.Equal(new long[] { 5 }, Social.Scores["com.dallavo.casualrollersplat2.leaderboard1"]);
+            Assert.Contains("overpaint: level=boss_spiral, overpaint=3", VoodooSauce.Events);
+
             Start();
             Dismiss();
             Play("right left down right up left down up left");
-            Assert.Equal(1, Scene.GameManager.Level);
+            Assert.True(Fired("Complete Banner", "Complete"));
+            Assert.False(Fired("Perfect", "Perfect"));
             Assert.Equal("stars", LevelController.CurrentLevel.name);
         }
     }

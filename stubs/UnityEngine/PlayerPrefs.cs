@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Values[key] = value;
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
         public static void DeleteAll() => Values.Clear();
 
         /// <summary>Writes the prefs to FilePath.</summary>
