@@ -204,7 +204,7 @@ namespace Example
             }
             if (scene.Player)
             {
-                status += " | ball " + GameScene.Get<string>(scene.Player, "m_CurrentSkin");
+                status += " | ball " + GameScene.Get<string>(scene.Player, "m_CurrentSkin") + " " + GameScene.PaintLetter(GameScene.Get<Color>(scene.Player, "m_Color"));
             }
             status += " | premium " + (VoodooSauce.IsPremium() ? "yes" : "no") + " | interstitials " + VoodooSauce.InterstitialsShown + " | videos " + VoodooSauce.RewardedVideosShown + " | vibrations " + Handheld.VibrateCount;
             Console.WriteLine(status);

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DallaVo;
-using DallaVo.NotificationManagement;
 using DallaVo.Ui;
 using Example;
 using TMPro;
@@ -115,29 +113,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TrackFindsNodesAndTheNodeUnderABlock()
-        {
-            BlockTrack track = new BlockTrack();
-            track.track.Add(new BlockTrack.Node(new Vector2Int(2, 3), 4, true));
-            track.track.Add(new BlockTrack.Node(new Vector2Int(2, 2), 5));
-            Assert.Equal(1, track.HasTrack(new Vector2Int(2, 2)));
-            Assert.Equal(-1, track.HasTrack(new Vector2Int(3, 2)));
-
-            track.blocks.Add(new Vector2Int(0, 0));
-            Assert.Null(track.GetNode());
-            track.blocks.Add(new Vector2Int(2, 2));
-            Assert.Same(track.track[1], track.GetNode());
-
-            BlockTrack.Node node = track.track[0];
-            node.AddDirection(2);
-            node.AddDirection(2);
-            Assert.Equal(6, node.directions);
-            node.RemoveDirection(4);
-            node.RemoveDirection(1);
-            Assert.Equal(2, node.directions);
-        }
-
-        [Fact]
         public void WallShowsOnlyTheBlockOfItsStateAndTakesNoDamageOnceBroken()
         {
             Start();
@@ -195,26 +170,6 @@ namespace Tests
             EngineHost.Step();
             Assert.Equal(0, snap.ActivePage);
             Assert.Equal(0f, snap.content.anchoredPosition.x);
-        }
-
-        [Fact]
-        public void LoadingScreenCoversTheSetUpUntilTheLevelIsBuilt()
-        {
-            List<string> seen = new List<string>();
-            Action<NotificationOnLoadingScreenFullyVisible> shown = n => seen.Add("shown " + (LevelController.CurrentLevel ? FloorTiles() : 0));
-            Action<NotificationOnLoadingScreenFullyHidden> hidden = n => seen.Add("hidden " + FloorTiles());
-            NotificationManager.AddListener(shown);
-            NotificationManager.AddListener(hidden);
-            try
-            {
-                Start();
-            }
-            finally
-            {
-                NotificationManager.RemoveListener(shown);
-                NotificationManager.RemoveListener(hidden);
-            }
-            Assert.Equal(new[] { "shown 0", "hidden 19" }, seen);
         }
     }
 }

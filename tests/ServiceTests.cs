@@ -62,9 +62,9 @@ namespace Tests
         {
             Start();
             Colors[] colors = GameScene.Get<Colors[]>(Scene.LevelController, "m_Colors");
-            DebugManager.SetOption(Scene.LevelController, "This Colour", "Green");
-            Assert.Equal(colors[2].PaintColor, GameScene.Get<Renderer>(Scene.Player, "m_MeshRenderer").material.color);
-            Assert.Equal(colors[2].WaterColor, GameScene.Get<Renderer>(Scene.CameraController, "m_Water").material.color);
+            DebugManager.SetOption(Scene.LevelController, "This Colour", "Purple");
+            Assert.Equal(colors[4].PaintColor, GameScene.Get<Renderer>(Scene.Player, "m_MeshRenderer").material.color);
+            Assert.Equal(colors[4].WaterColor, GameScene.Get<Renderer>(Scene.CameraController, "m_Water").material.color);
 
             DebugManager.SetOption(Scene.LevelController, "NextColor", "Blue");
             Player.Press("LevelController.CheatLevel");
