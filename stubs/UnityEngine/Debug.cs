@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Raise(LogType.Log, message);
 
-        public static void LogWarning(object message) => Raise(LogType.Warning, message);
-
         public static void LogError(object message) => Raise(LogType.Error, message);
 
         /// <summary>Pauses the editor in Unity; nothing here.</summary>

@@ -30,14 +30,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.m_Done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             EngineHost.StopCoroutines(this);
