@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames: pending Awake, Start, Update, LateUpdate, coroutines, invokes, deferred Destroy,
+        /// Runs frames: pending Awake, Start, Update, coroutines, invokes, deferred Destroy,
         /// WaitForEndOfFrame.
         /// </summary>
         public static void Step(int frames = 1)
@@ -97,10 +97,7 @@ namespace UnityEngine
                     if (behaviour.m_Awoken && !behaviour.m_Started && IsRunning(behaviour))
                     {
                         behaviour.m_Started = true;
-                        if (Call(behaviour, "Start") is IEnumerator routine)
-                        {
-                            StartCoroutine(behaviour, routine);
-                        }
+                        Call(behaviour, "Start");
                     }
                 }
                 foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
@@ -108,13 +105,6 @@ namespace UnityEngine
                     if (behaviour.m_Started && IsRunning(behaviour))
                     {
                         Call(behaviour, "Update");
-                    }
-                }
-                foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
-                {
-                    if (behaviour.m_Started && IsRunning(behaviour))
-                    {
-                        Call(behaviour, "LateUpdate");
                     }
                 }
 
@@ -201,7 +191,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Brings the scripts of go and its children in line with their active state: Awake, OnEnable, OnDisable.</summary>
+        /// <summary>Brings the scripts of go and its children in line with their active state: Awake, and coroutines stopped while inactive.</summary>
         internal static void Refresh(GameObject go)
         {
             if (go.m_Destroyed)
@@ -237,19 +227,7 @@ namespace UnityEngine
                     return;
                 }
             }
-            bool live = go.activeInHierarchy && go.IsInScene;
-            bool enable = live && behaviour.m_Awoken && behaviour.enabled;
-            if (enable && !behaviour.m_OnEnableCalled)
-            {
-                behaviour.m_OnEnableCalled = true;
-                Call(behaviour, "OnEnable");
-            }
-            else if (!enable && behaviour.m_OnEnableCalled)
-            {
-                behaviour.m_OnEnableCalled = false;
-                Call(behaviour, "OnDisable");
-            }
-            if (!live)
+            if (!go.activeInHierarchy || !go.IsInScene)
             {
                 StopCoroutines(behaviour);
             }
@@ -315,7 +293,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    Retire(behaviour);
+                    StopCoroutines(behaviour);
                 }
                 component.m_GameObject.m_Components.Remove(component);
                 component.m_Destroyed = true;
@@ -336,7 +314,7 @@ namespace UnityEngine
                 {
                     if (component is MonoBehaviour behaviour)
                     {
-                        Retire(behaviour);
+                        StopCoroutines(behaviour);
                     }
                 }
             }
@@ -362,20 +340,6 @@ namespace UnityEngine
             {
                 CollectTree(child.m_GameObject, all);
             }
-        }
-
-        static void Retire(MonoBehaviour behaviour)
-        {
-            if (behaviour.m_OnEnableCalled)
-            {
-                behaviour.m_OnEnableCalled = false;
-                Call(behaviour, "OnDisable");
-            }
-            if (behaviour.m_Awoken)
-            {
-                Call(behaviour, "OnDestroy");
-            }
-            StopCoroutines(behaviour);
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay)

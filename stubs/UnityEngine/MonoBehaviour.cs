@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the base of game scripts (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
-// OnDestroy are found by name), with Invoke by method name and coroutines.
+// Stand-in for the Unity engine: the base of game scripts (Awake, Start and Update are found by name), with Invoke
+// by method name and coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
         internal bool m_Pending;
-        internal bool m_OnEnableCalled;
 
         /// <summary>Calls the method of that name (any visibility, no parameters) after time seconds.</summary>
         public void Invoke(string methodName, float time)
