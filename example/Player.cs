@@ -118,7 +118,10 @@ namespace Example
             }, 7f);
         }
 
-        static object Argument(string text, Type type)
+        /// <summary>
+        /// The scene object of the type text names, for a component; else text converted to type.
+        /// </summary>
+        internal static object Argument(string text, Type type)
         {
             if (typeof(Component).IsAssignableFrom(type))
             {
