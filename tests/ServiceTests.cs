@@ -16,7 +16,7 @@ namespace Tests
         {
             Start(savedLevel: 2);
             Player.Press("UIController.OnLeaderboardPressed");
-            Assert.Equal(new[] { "Leaderboard com.dallavo.casualrollersplat2.leaderboard1: 3" }, Logs);
+            Assert.Equal(new[] { $"Leaderboard {Assert.Single(Social.Scores).Key}: 3" }, Logs);
         }
 
         [Fact]

@@ -36,7 +36,7 @@ namespace Tests
             Assert.Equal(LevelController.CurrentLevel.StartPos, Scene.Player.Coords);
             PlayerPrefs.FilePath = PlayerPrefs.FilePath;
             Assert.Equal(5, PlayerPrefs.GetInt("level"));
-            Assert.Equal(new long[] { 5 }, Social.Scores["com.dallavo.casualrollersplat2.leaderboard1"]);
+            Assert.Equal(new long[] { 5 }, Assert.Single(Social.Scores).Value);
             Assert.Contains("overpaint: level=boss_spiral, overpaint=3", VoodooSauce.Events);
 
             Start();

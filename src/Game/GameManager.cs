@@ -22,7 +22,6 @@ namespace Game
         }
 
         private const string LevelKey = "level";
-        private const string AppId = "com.dallavo.casualrollersplat2";
 
         [SerializeField] private LevelController m_LevelController;
         [SerializeField] private SkinUnlockController m_SkinUnlockController;
@@ -77,7 +76,7 @@ namespace Game
             }
 
             AdvertPlatform = new VoodooAdvertPlatform();
-            AdvertPlatform.Initialise(new AdvertManager(), AppId);
+            AdvertPlatform.Initialise(new AdvertManager(), Application.identifier);
 
             analyticsController = new VoodooAnalyticsController();
             analyticsController.SetupController();
