@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
   /// With showPFX false, the trail and splats are off during the jump so they do not streak, then
   /// switched back on. With no level, only m_Coords changes and the effects stay off.
   /// </summary>
-  public void SetPosition(Level level, Vector2Int coords, bool paint = false, bool showPFX = false)
+  public void SetPosition(Level level, Vector2Int coords, bool paint = true, bool showPFX = false)
   {
     if (!showPFX)
     {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Example;
 using Game;
@@ -74,6 +75,20 @@ namespace Tests
         }
 
         [Fact]
+        public void PlacingTheBallPaintsItsTileSoACorridorFromADeadEndCompletesOnOneSwipe()
+        {
+            LevelsPath = Path.Combine(Path.GetTempPath(), "corridor.json");
+            File.WriteAllText(LevelsPath, "{\"levels\": [{\"name\": \"corridor\", \"level\": {\"m_LevelData\": {\"Cols\": 4, \"Rows\": 1, \"Start\": {\"x\": 0, \"y\": 0}, "
+                + "\"stars\": [], \"invisFloors\": [], \"blockTracks\": [], \"Tiles\": [false, false, false, false]}}}]}");
+            Start();
+            Dismiss();
+            Assert.Equal(1, PaintedTiles());
+            Play("right");
+            Assert.True(Fired("Complete Banner", "Complete"));
+            Assert.Equal(1, PlayerPrefs.GetInt("level"));
+        }
+
+        [Fact]
         public void LevelsPastTheBucketEndAvoidRecentOnesWithFreshColoursAndRandomFlips()
         {
             Start(5, "m_LargeLevels=true");
@@ -145,7 +160,7 @@ namespace Tests
             Assert.Contains("OutOfMoves", Logs);
             Assert.NotSame(level, LevelController.CurrentLevel);
             Assert.Equal("stars", LevelController.CurrentLevel.name);
-            Assert.Equal(0, PaintedTiles());
+            Assert.Equal(1, PaintedTiles());
             Assert.Equal("7", Text("Moves Number Text"));
             Assert.False(Ready);
 

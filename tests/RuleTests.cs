@@ -102,7 +102,6 @@ namespace Tests
             Level level = LevelController.CurrentLevel;
             Animator[] stars = GameScene.Get<GameObject[]>(level, "m_StarGOs").Select(s => s.GetComponent<Animator>()).ToArray();
             Assert.Equal(2, level.OverPaintAllowance);
-            level.PaintTile(level.StartPos, level.PaintColor);
             for (int overpaint = 1; overpaint <= 4; overpaint++)
             {
                 Array.ForEach(stars, s => s.FiredTriggers.Clear());

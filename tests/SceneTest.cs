@@ -23,6 +23,7 @@ namespace Tests
         protected readonly List<string> Exceptions = new List<string>();
         protected GameScene Scene;
         readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        protected string LevelsPath = new GameScene.Options().LevelsPath;
 
         protected SceneTest()
         {
@@ -50,7 +51,7 @@ namespace Tests
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetInt("level", savedLevel);
             PlayerPrefs.Save();
-            GameScene.Options options = new GameScene.Options { PrefsPath = m_Prefs };
+            GameScene.Options options = new GameScene.Options { PrefsPath = m_Prefs, LevelsPath = LevelsPath };
             options.Switches.AddRange(switches);
             Scene = new GameScene(options);
             Player.RunUntilIdle();

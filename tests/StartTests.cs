@@ -37,7 +37,7 @@ namespace Tests
             PlayerPrefs.FilePath = PlayerPrefs.FilePath;
             Assert.Equal(5, PlayerPrefs.GetInt("level"));
             Assert.Equal(new long[] { 5 }, Assert.Single(Social.Scores).Value);
-            Assert.Contains("overpaint: level=boss_spiral, overpaint=3", VoodooSauce.Events);
+            Assert.Contains("overpaint: level=boss_spiral, overpaint=4", VoodooSauce.Events);
 
             Start();
             Dismiss();
