@@ -30,8 +30,8 @@ public class LevelData
   public bool[]           Tiles;
 
   /// <summary>
-  /// Mirrors left to right. Only Tiles, Start and stars are moved; invisFloors and blockTracks keep
-  /// their coordinates.
+  /// Mirrors left to right: Tiles, Start, stars, invisFloors, blocks and track nodes move, and each
+  /// node's x + 1 and x - 1 directions swap.
   /// </summary>
   public void HFlip()
   {
@@ -55,11 +55,12 @@ public class LevelData
         stars[j] = new Vector2Int(Cols - stars[j].x - 1, stars[j].y);
       }
     }
+    MirrorFloorsAndTracks(c => new Vector2Int(Cols - c.x - 1, c.y), 2, 8);
   }
 
   /// <summary>
   /// Mirrors top to bottom, the same way HFlip mirrors columns: whole rows swap, the middle row of
-  /// an odd height stays, and only Tiles, Start and stars move.
+  /// an odd height stays, the same things move, and each node's y + 1 and y - 1 directions swap.
   /// </summary>
   public void VFlip()
   {
@@ -78,6 +79,37 @@ public class LevelData
       for (int j = 0; j < stars.Count; j++)
       {
         stars[j] = new Vector2Int(stars[j].x, Rows - stars[j].y - 1);
+      }
+    }
+    MirrorFloorsAndTracks(c => new Vector2Int(c.x, Rows - c.y - 1), 1, 4);
+  }
+
+  /// <summary>
+  /// Moves invisFloors, blocks and track nodes to their mirrored cells, and swaps each node's
+  /// directions a and b, which face each other across the mirror.
+  /// </summary>
+  private void MirrorFloorsAndTracks(Func<Vector2Int, Vector2Int> mirror, int a, int b)
+  {
+    if (invisFloors != null)
+    {
+      for (int j = 0; j < invisFloors.Count; j++)
+      {
+        invisFloors[j] = mirror(invisFloors[j]);
+      }
+    }
+    if (blockTracks != null)
+    {
+      foreach (BlockTrack bt in blockTracks)
+      {
+        for (int j = 0; j < bt.blocks.Count; j++)
+        {
+          bt.blocks[j] = mirror(bt.blocks[j]);
+        }
+        foreach (BlockTrack.Node node in bt.track)
+        {
+          node.coords     = mirror(node.coords);
+          node.directions = (node.directions & ~(a | b)) | ((node.directions & a) != 0 ? b : 0) | ((node.directions & b) != 0 ? a : 0);
+        }
       }
     }
   }

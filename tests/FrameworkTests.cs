@@ -34,17 +34,28 @@ namespace Tests
         }
 
         [Fact]
-        public void FlipsMirrorTilesStartAndStars()
+        public void FlipsMirrorTilesStartStarsFloorsBlocksAndTrackMasks()
         {
             LevelData data = new LevelData { Cols = 3, Rows = 2, Start = new Vector2Int(0, 0), Tiles = new[] { true, false, false, true, true, false } };
             data.stars = new List<Vector2Int> { new Vector2Int(0, 1) };
+            data.invisFloors = new List<Vector2Int> { new Vector2Int(0, 0) };
+            BlockTrack group = new BlockTrack();
+            group.blocks.Add(new Vector2Int(0, 1));
+            group.track.Add(new BlockTrack.Node(new Vector2Int(0, 1), track: 2, start: true));
+            group.track.Add(new BlockTrack.Node(new Vector2Int(1, 1), track: 12));
+            data.blockTracks = new List<BlockTrack> { group };
             data.HFlip();
             Assert.Equal(new[] { false, false, true, false, true, true }, data.Tiles);
             Assert.Equal(new Vector2Int(2, 0), data.Start);
+            Assert.Equal(new[] { 8, 6 }, group.track.ConvertAll(n => n.directions));
             data.VFlip();
             Assert.Equal(new[] { false, true, true, false, false, true }, data.Tiles);
             Assert.Equal(new Vector2Int(2, 1), data.Start);
             Assert.Equal(new Vector2Int(2, 0), data.stars[0]);
+            Assert.Equal(new Vector2Int(2, 1), data.invisFloors[0]);
+            Assert.Equal(new Vector2Int(2, 0), group.blocks[0]);
+            Assert.Equal(new[] { new Vector2Int(2, 0), new Vector2Int(1, 0) }, group.track.ConvertAll(n => n.coords));
+            Assert.Equal(new[] { 8, 3 }, group.track.ConvertAll(n => n.directions));
         }
 
         [Fact]
