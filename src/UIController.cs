@@ -10,7 +10,8 @@ using DallaVo.Utilities.Adverts;
 
 /// <summary>
 /// Static facade over the one scene instance. Every static member goes through `instance`, so the
-/// methods that use the localisation converter, game manager or pips need Setup to have run first.
+/// methods that use the localisation converter, game manager or pips need Setup to have run first;
+/// without the converter SetLevel and ShowCompleteBanner show "LEVEL {0}", and the banner lights no pips.
 /// </summary>
 public class UIController : MonoBehaviour
 {
@@ -152,8 +153,9 @@ public class UIController : MonoBehaviour
         
         // In boss/bonus mode levels are counted in groups of five, e.g. level 7 shows 2 and level
         // 10 shows 2.
-        instance.m_LevelCompleteText.text = string.Format(instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_level"), GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
-		instance.m_StarsCompleteText.text = string.Format(instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_level"), GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
+        string levelText = instance.m_LocalisationConverter != null ? instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_level") : "LEVEL {0}";
+        instance.m_LevelCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
+		instance.m_StarsCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
 
         for (int i = 0; i < instance.m_PaintLines.Length; i++)
         {
@@ -187,8 +189,8 @@ public class UIController : MonoBehaviour
             }
         }
         // Lights pips 0 through LevelIndex, e.g. LevelIndex 2 lights three pips. Assumes exactly
-        // five pips exist.
-        for (int i = 0; i < 5; i++)
+        // five pips exist once Setup has made them.
+        for (int i = 0; instance.m_Pips != null && i < 5; i++)
         {
             instance.m_Pips[i].SetBool("on", instance.m_GameManager.LevelController.LevelIndex + 1 > i);
         }

@@ -82,12 +82,13 @@ namespace Tests
             Assert.Equal(new[] { "No Game Manager" }, Logs);
             Assert.Equal(first.StartPos, Scene.Player.Coords);
 
-            Player.Press("LevelController.CheatLevel");
-            Player.RunUntilIdle();
+            Player.Press("LevelController.SetReady");
+            Play("right left down right up left down up left");
+            Assert.True(Fired("Complete Banner", "Complete"));
             Assert.True(first == null);
             Assert.Contains(LevelController.CurrentLevel.name, Scene.Levels.Select(l => l.name));
             Assert.Equal(LevelController.CurrentLevel.StartPos, Scene.Player.Coords);
-            Assert.Single(Logs);
+            Assert.Equal(new[] { "No Game Manager", "7/3" }, Logs);
         }
     }
 }
