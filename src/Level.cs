@@ -861,9 +861,9 @@ public class Level : MonoBehaviour
         if (m_WallParent)
         {
             if (Application.isPlaying)
-                Destroy(m_WallParent);
+                Destroy(m_WallParent.gameObject);
             else
-                DestroyImmediate(m_WallParent);
+                DestroyImmediate(m_WallParent.gameObject);
         }
 
         m_WallParent = new GameObject("Wall Parent").transform;

@@ -344,16 +344,16 @@ public class LevelData
 
     BlockTrack bt = new BlockTrack();
     bt.track.Add(new BlockTrack.Node(new Vector2Int(1, 3), track : 2, start : true));
-    bt.track.Add(new BlockTrack.Node(new Vector2Int(2, 3), track : 14));
-    bt.track.Add(new BlockTrack.Node(new Vector2Int(2, 4), track : 1, start : true));
+    bt.track.Add(new BlockTrack.Node(new Vector2Int(2, 3), track : 11));
+    bt.track.Add(new BlockTrack.Node(new Vector2Int(2, 4), track : 4, start : true));
     bt.track.Add(new BlockTrack.Node(new Vector2Int(3, 3), track : 8, start : true));
     bt.blocks.Add(new Vector2Int(3, 3));
     blockTracks.Add(bt);
 
     bt = new BlockTrack();
-    bt.track.Add(new BlockTrack.Node(new Vector2Int(5, 4), track : 4, start : true));
+    bt.track.Add(new BlockTrack.Node(new Vector2Int(5, 4), track : 1, start : true));
     bt.track.Add(new BlockTrack.Node(new Vector2Int(5, 5), track : 5));
-    bt.track.Add(new BlockTrack.Node(new Vector2Int(5, 6), track : 1, start : true));
+    bt.track.Add(new BlockTrack.Node(new Vector2Int(5, 6), track : 4, start : true));
     bt.blocks.Add(new Vector2Int(5, 6));
     blockTracks.Add(bt);
   }

@@ -29,7 +29,7 @@ public class SkinUnlockedDialog : MonoBehaviour
         // dereferenced straight away.
         skin = gameManager.SkinUnlockController.GetNewUnlockedSkinAtLevel(gameManager.Level + 1);
         skinName.text = string.Format(((GameTemplateInitialiser)gameManager.Initialiser).UiManager.LocalisationConverter.ConvertLocalisationText("loc_game_skin_unlocked_message"), skin.Name);
-        skinImage.sprite = Instantiate(skin.Preview);
+        skinImage.sprite = skin.Preview;
 
         foreach (Image paintImage in paintImages)
         {

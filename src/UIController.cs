@@ -118,10 +118,11 @@ public class UIController : MonoBehaviour
         int pipCount = 5;
         m_Pips = new Animator[pipCount];
         // Takes the panel's first five children. A panel with fewer than five children throws
-        // here.
+        // here. A pip moved to another parent leaves the panel, so the next one is then its first
+        // child.
         for (int i = 0; i < pipCount; i++)
 		{
-            m_Pips[i] = m_PipsPanel.transform.GetChild(i).GetComponent<Animator>();
+            m_Pips[i] = m_PipsPanel.transform.GetChild(m_BasePip.transform.parent == m_PipsPanel.transform ? i : 0).GetComponent<Animator>();
             // Passing false keeps local layout values instead of world position, so the pips fit
             // the new parent's layout.
             m_Pips[i].transform.SetParent(m_BasePip.transform.parent, false);
@@ -547,11 +548,12 @@ public class UIController : MonoBehaviour
 
     public void OnHintButtonPressed()
     {
-        // Blocks repeat presses while the ad runs. The first callback hides the button and solves
-        // the level, so the button stays non-interactable. The other two callbacks re-enable it.
+        // Blocks repeat presses while the ad runs. Each callback makes the button pressable again;
+        // the first also hides it and solves the level.
         m_StuckButton.interactable = false;
         m_GameManager.AdvertPlatform.DisplayAd(AdType.VideoReward, 
         () => {
+            m_StuckButton.interactable = true;
             m_StuckButtonAnimator.SetBool("stuck", false);
             m_GameManager.LevelController.CheatLevel();
         }, 

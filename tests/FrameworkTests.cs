@@ -125,7 +125,7 @@ namespace Tests
 
             data.SetupBlockTrack();
             Assert.Equal(2, data.blockTracks.Count);
-            Assert.Equal(new[] { 2, 14, 1, 8 }, data.blockTracks[0].track.ConvertAll(n => n.directions));
+            Assert.Equal(new[] { 2, 11, 4, 8 }, data.blockTracks[0].track.ConvertAll(n => n.directions));
             Assert.Equal(new Vector2Int(3, 3), data.blockTracks[0].GetNode().coords);
         }
 

@@ -4,6 +4,7 @@ using DallaVo;
 using Example;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -107,6 +108,7 @@ namespace Tests
 
             Assert.Equal(1, VoodooSauce.RewardedVideosShown);
             Assert.False(Flag("Hint Button", "stuck"));
+            Assert.True(GameScene.Get<Button>(Scene.UIController, "m_StuckButton").interactable);
             Assert.Equal(1, Scene.GameManager.Level);
             Assert.Equal("stars", LevelController.CurrentLevel.name);
         }

@@ -141,6 +141,15 @@ namespace Tests
             Dismiss();
             Assert.Equal("boss_spiral", LevelController.CurrentLevel.name);
             Assert.Equal("BOSS LEVEL", Text("Level Title"));
+
+            // Setup moves the panel's five pips to the base pip's parent, even when that is not the panel.
+            Transform panel = GameScene.Get<GameObject>(Scene.UIController, "m_PipsPanel").transform;
+            Transform row = new GameObject("Pip Row").transform;
+            GameScene.Get<Animator>(Scene.UIController, "m_BasePip").transform.SetParent(row);
+            new GameObject("Pip 6", typeof(Animator)).transform.SetParent(panel);
+            Scene.UIController.Setup(Scene.GameManager, false);
+            Assert.Equal(0, panel.childCount);
+            Assert.Equal(6, row.childCount);
         }
 
         [Fact]
