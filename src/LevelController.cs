@@ -554,7 +554,7 @@ public class LevelController : MonoBehaviour {
 				UIController.ShowBossLevelPopup();
 			}
 			else if (name.Contains("boss") || name.Contains("large") || name.Contains("long")) {
-				UIController.ShowBonusLevelPopupup();
+				UIController.ShowBonusLevelPopup();
 			}
 		}
 	}

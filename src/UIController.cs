@@ -263,7 +263,7 @@ public class UIController : MonoBehaviour
         instance.GetComponentInChildren<LevelTitlePopup>().Show(instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_title_boss_level"), LevelController.CurrentLevel.PaintColor);
     }
 
-    public static void ShowBonusLevelPopupup()
+    public static void ShowBonusLevelPopup()
     {
         instance.GetComponentInChildren<LevelTitlePopup>().Show(instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_title_bonus_level"), LevelController.CurrentLevel.PaintColor);
     }
