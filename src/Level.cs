@@ -326,10 +326,10 @@ public class Level : MonoBehaviour
     }
 
     //Return true if there is a wall where the player thinks there isn't
-    bool ProcessNode(int i, int b, Vector2Int coords, Vector2Int direction)
+    bool ProcessNode(int btIndex, int bIndex, Vector2Int coords, Vector2Int direction)
     {
         var invalid = false;
-        var node = m_LevelData.blockTracks[i].GetNode();
+        var node = m_LevelData.blockTracks[btIndex].GetNode();
 
         if (node != null)
         {
@@ -342,7 +342,7 @@ public class Level : MonoBehaviour
 
                 else
                 {
-                    MoveBlocks(i, direction);
+                    MoveBlocks(btIndex, direction);
                 }
             }
 
@@ -355,7 +355,7 @@ public class Level : MonoBehaviour
 
                 else
                 {
-                    MoveBlocks(i, direction);
+                    MoveBlocks(btIndex, direction);
                 }
             }
 
@@ -368,7 +368,7 @@ public class Level : MonoBehaviour
 
                 else
                 {
-                    MoveBlocks(i, direction);
+                    MoveBlocks(btIndex, direction);
                 }
             }
 
@@ -381,7 +381,7 @@ public class Level : MonoBehaviour
 
                 else
                 {
-                    MoveBlocks(i, direction);
+                    MoveBlocks(btIndex, direction);
                 }
             }
         }
@@ -608,13 +608,13 @@ public class Level : MonoBehaviour
                 {
                     var cPos = m_LevelData.blockTracks[j].track[i].coords.ToVector3(Cols, Rows, LevelController.FloorHeight) + m_VectorConvOffset;
 
-                    var go2 = m_FloorTiles.Where(f => f.position == cPos).FirstOrDefault();
+                    var go = m_FloorTiles.Where(f => f.position == cPos).FirstOrDefault();
 
-                    if (go2)
+                    if (go)
                     {
                         if (m_LevelData.blockTracks[j].track[i].showTerminal)
                         {
-                            var nd = Instantiate(LevelController.RailNodePrefab, go2);
+                            var nd = Instantiate(LevelController.RailNodePrefab, go);
                             nd.transform.localScale = Vector3.one;
                             nd.transform.localPosition = Vector3.zero;
 
@@ -624,7 +624,7 @@ public class Level : MonoBehaviour
                         // flags 1, 2, 4 and 8.
                         if (m_LevelData.blockTracks[j].track[i].directions.HasByte(1))
                         {
-                            var rl = Instantiate(LevelController.RailPrefab, go2);
+                            var rl = Instantiate(LevelController.RailPrefab, go);
                             rl.transform.localScale = Vector3.one;
                             rl.transform.localPosition = Vector3.zero;
 
@@ -633,7 +633,7 @@ public class Level : MonoBehaviour
 
                         if (m_LevelData.blockTracks[j].track[i].directions.HasByte(2))
                         {
-                            var rl = Instantiate(LevelController.RailPrefab, go2);
+                            var rl = Instantiate(LevelController.RailPrefab, go);
                             rl.transform.localScale = Vector3.one;
                             rl.transform.localPosition = Vector3.zero;
 
@@ -644,7 +644,7 @@ public class Level : MonoBehaviour
 
                         if (m_LevelData.blockTracks[j].track[i].directions.HasByte(4))
                         {
-                            var rl = Instantiate(LevelController.RailPrefab, go2);
+                            var rl = Instantiate(LevelController.RailPrefab, go);
                             rl.transform.localScale = Vector3.one;
                             rl.transform.localPosition = Vector3.zero;
                             rl.transform.localEulerAngles = Vector3.up * 180f;
@@ -654,7 +654,7 @@ public class Level : MonoBehaviour
 
                         if (m_LevelData.blockTracks[j].track[i].directions.HasByte(8))
                         {
-                            var rl = Instantiate(LevelController.RailPrefab, go2);
+                            var rl = Instantiate(LevelController.RailPrefab, go);
                             rl.transform.localScale = Vector3.one;
                             rl.transform.localPosition = Vector3.zero;
                             rl.transform.localEulerAngles = Vector3.up * 270f;

@@ -223,13 +223,13 @@ public class LevelController : MonoBehaviour {
 	Level levelResource;
 
 	public void Init(GameManager gameManager, bool positionPlayer = true, bool faceon = false, bool breakableWalls = false) {
-		SkinData m_ActiveSkin = null;
+		SkinData activeSkin = null;
 
 		levelComplete = false;
 
 		if (gameManager != null) {
 			m_GameManager = gameManager;
-			m_ActiveSkin = gameManager.SkinUnlockController.GetActiveSkin();
+			activeSkin = gameManager.SkinUnlockController.GetActiveSkin();
 		}
 
 		// Prevent Queue Overflow
@@ -260,7 +260,7 @@ public class LevelController : MonoBehaviour {
 
 		if (positionPlayer) {
 			m_PlayerController.SetPosition(m_CurrentLevel, m_CurrentLevel.StartPos);
-			m_PlayerController.Init(m_CurrentLevel, m_Colors[m_ColorIndex].PaintColor, m_ActiveSkin, breakableWalls);
+			m_PlayerController.Init(m_CurrentLevel, m_Colors[m_ColorIndex].PaintColor, activeSkin, breakableWalls);
 			if (faceon) {
 				m_PlayerController.FaceOn();
 			}
@@ -394,7 +394,7 @@ public class LevelController : MonoBehaviour {
 			m_PreviousColors.Dequeue();
 		}
 
-		SkinData m_ActiveSkin = m_GameManager != null ? m_GameManager.SkinUnlockController.GetActiveSkin() : null;
+		SkinData activeSkin = m_GameManager != null ? m_GameManager.SkinUnlockController.GetActiveSkin() : null;
 
 
 		if (m_CurrentLevel) {
@@ -486,7 +486,7 @@ public class LevelController : MonoBehaviour {
 			else {
 				Destroy(m_PreviousLevel.gameObject);
 				m_PlayerController.SetPosition(m_CurrentLevel, m_CurrentLevel.StartPos);
-				m_PlayerController.Init(m_CurrentLevel, m_CurrentLevel.PaintColor, m_ActiveSkin, breakableWalls);
+				m_PlayerController.Init(m_CurrentLevel, m_CurrentLevel.PaintColor, activeSkin, breakableWalls);
 				CameraController.ColorWater(m_CurrentLevel.WaterColor);
 				CameraController.Focus(m_CurrentLevel, 0);
 				UIController.SetLevel(m_LevelIndex+1);
@@ -626,8 +626,8 @@ public class LevelController : MonoBehaviour {
 		// Bridge length fills the 32-unit gap between the two maze centres, minus half of each
 		// maze's rows and two more tiles. For example, 10 and 12 rows give ceil(32 - 11 - 2) = 19
 		// segments, each with a floor tile and a wall on either side.
-		int l = (int)Mathf.Ceil(32 - ((m_PreviousLevel.Rows + m_CurrentLevel.Rows) * 0.5f) - 2);
-		for (int i = 0; i < l; i++) {
+		int bridgeLength = (int)Mathf.Ceil(32 - ((m_PreviousLevel.Rows + m_CurrentLevel.Rows) * 0.5f) - 2);
+		for (int i = 0; i < bridgeLength; i++) {
 			var n = GameObject.CreatePrimitive(PrimitiveType.Cube);
 			n.transform.SetParent(bridgeParent);
 			n.GetComponent<Renderer>().material = m_WallMaterial;
@@ -640,7 +640,7 @@ public class LevelController : MonoBehaviour {
 			n.transform.position = new Vector3(target.x + 1, m_WallHeight - 2, (m_PreviousLevel.Rows * 0.5f) + i + 1.5f);
 			wallB.Add(n.transform);
 
-			float lerp = (float)i / (float)l;//c/r
+			float lerp = (float)i / (float)bridgeLength;//c/r
 
 			n = GameObject.CreatePrimitive(PrimitiveType.Cube);
 			n.transform.SetParent(bridgeParent);

@@ -216,12 +216,12 @@ public class PlayerController : MonoBehaviour
 
       if (m_SwipeDirection.magnitude > m_SwipeThreshold)
       {
-        float earlyX = Mathf.Abs(m_CurrentMouse.x - m_SwipeStart.x);
-        float earlyY = Mathf.Abs(m_CurrentMouse.y - m_SwipeStart.y);
-        Vector2Int dir = new Vector2Int(earlyX > earlyY
+        float dragX = Mathf.Abs(m_CurrentMouse.x - m_SwipeStart.x);
+        float dragY = Mathf.Abs(m_CurrentMouse.y - m_SwipeStart.y);
+        Vector2Int dir = new Vector2Int(dragX > dragY
                                           ? (int) Mathf.Sign(m_SwipeDirection.x)
                                           : 0,
-                                        earlyY >= earlyX
+                                        dragY >= dragX
                                           ? (int) Mathf.Sign(m_SwipeDirection.y)
                                           : 0);
         StartMoving(dir);

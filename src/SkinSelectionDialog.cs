@@ -116,14 +116,14 @@ public class SkinSelectionDialog : MonoBehaviour
 		var skins = skinUnlockController.GetAllSkins();
 		for (int j = 0; j < skins.Count; j++)
 		{
-			var skin = new GameObject("preview").AddComponent<Image>();
-			skin.sprite = Instantiate(skins[j].Preview);
-			skin.transform.parent = scrollViewContent;
-			skin.raycastTarget = false;
-			(skin.transform as RectTransform).pivot = new Vector2(0, 0);
-			(skin.transform as RectTransform).sizeDelta = (scrollView.transform as RectTransform).sizeDelta;
-			(skin.transform as RectTransform).localScale = (scrollView.transform as RectTransform).localScale;
-			var selectable = skin.gameObject.AddComponent<Selectable>();
+			var preview = new GameObject("preview").AddComponent<Image>();
+			preview.sprite = Instantiate(skins[j].Preview);
+			preview.transform.parent = scrollViewContent;
+			preview.raycastTarget = false;
+			(preview.transform as RectTransform).pivot = new Vector2(0, 0);
+			(preview.transform as RectTransform).sizeDelta = (scrollView.transform as RectTransform).sizeDelta;
+			(preview.transform as RectTransform).localScale = (scrollView.transform as RectTransform).localScale;
+			var selectable = preview.gameObject.AddComponent<Selectable>();
 			// Records lock state on the page. RefreshScrollView updates it on later opens.
 			selectable.interactable = skinUnlockController.GetIsSkinUnlocked(skins[j]);
 		}
