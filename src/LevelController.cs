@@ -594,7 +594,6 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 
-		walls = new List<Transform>();
 		// Current maze's walls in the start column on the near side, lowered to open the entrance.
 		walls = m_CurrentLevel.IntWallTiles.Where(w => w.position.x == target.x && w.position.z < target.z).ToList();
 		walls.Add(m_CurrentLevel.ExtWallTiles.Where(w => w.position.x == target.x && w.position.z < target.z).FirstOrDefault());
@@ -640,7 +639,7 @@ public class LevelController : MonoBehaviour {
 			n.transform.position = new Vector3(target.x + 1, m_WallHeight - 2, (m_PreviousLevel.Rows * 0.5f) + i + 1.5f);
 			wallB.Add(n.transform);
 
-			float lerp = (float)i / (float)bridgeLength;//c/r
+			float lerp = (float)i / bridgeLength;
 
 			n = GameObject.CreatePrimitive(PrimitiveType.Cube);
 			n.transform.SetParent(bridgeParent);

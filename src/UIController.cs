@@ -104,7 +104,7 @@ public class UIController : MonoBehaviour
     public void Setup(GameManager gameManager, bool greyText)
 	{
         m_GameManager = gameManager;
-        m_LocalisationConverter = ((gameManager.Initialiser as Template.GameTemplateInitialiser)).UiManager.LocalisationConverter;
+        m_LocalisationConverter = (gameManager.Initialiser as Template.GameTemplateInitialiser).UiManager.LocalisationConverter;
         m_IAPHelper = new InAppPurchaseHelper(gameManager, this);
         if(greyText)
         {
@@ -291,11 +291,11 @@ public class UIController : MonoBehaviour
         // Clears any out-of-moves state left from the previous level before the counter is shown
         // again.
         instance.m_OutOfMovesAnimator.SetBool("Out_Of_Moves", false);
-        instance.m_OutOfMovesText.outlineColor = (Color32)color;
+        instance.m_OutOfMovesText.outlineColor = color;
         // Through fontMaterial, TextMesh Pro gives this text its own material instance, so the
         // underlay colour doesn't change other texts sharing the font asset.
         instance.m_OutOfMovesText.fontMaterial.SetColor("_UnderlayColor", color);
-        instance.m_MovesNumberText.outlineColor = (Color32)color;
+        instance.m_MovesNumberText.outlineColor = color;
         instance.m_MovesNumberText.fontMaterial.SetColor("_UnderlayColor", color);
         // Turning each text off and on resets it so it starts fresh with the new colours.
         instance.m_OutOfMovesText.gameObject.SetActive(false);
