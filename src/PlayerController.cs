@@ -90,7 +90,7 @@ public class PlayerController : MonoBehaviour
   private bool     m_BreakableWalls;
   private Vector3  previousPosition;
 
-  private string m_CurrentSkin = "skin_paintball";
+  private string m_CurrentSkin = SkinUnlockController.DefaultSkinId;
   public Vector2Int Coords => m_Coords;
 
   public bool Rolling => m_Rolling;

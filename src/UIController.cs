@@ -115,7 +115,7 @@ public class UIController : MonoBehaviour
         m_CrossPromoGroup.interactable = m_CrossPromoGroup.blocksRaycasts = false;
 
         // create the pips
-        int pipCount = 5;
+        int pipCount = LevelController.NUM_SUB_LEVELS;
         m_Pips = new Animator[pipCount];
         // Takes the panel's first five children. A panel with fewer than five children throws
         // here. A pip moved to another parent leaves the panel, so the next one is then its first
@@ -155,8 +155,8 @@ public class UIController : MonoBehaviour
         // In boss/bonus mode levels are counted in groups of five, e.g. level 7 shows 2 and level
         // 10 shows 2.
         string levelText = instance.m_LocalisationConverter != null ? instance.m_LocalisationConverter.ConvertLocalisationText("loc_game_level") : "LEVEL {0}";
-        instance.m_LevelCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
-		instance.m_StarsCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / 5.0f) : level);
+        instance.m_LevelCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / (float)LevelController.NUM_SUB_LEVELS) : level);
+		instance.m_StarsCompleteText.text = string.Format(levelText, GameManager.BossOrBonusEnabled ? Mathf.CeilToInt(level / (float)LevelController.NUM_SUB_LEVELS) : level);
 
         for (int i = 0; i < instance.m_PaintLines.Length; i++)
         {
@@ -191,7 +191,7 @@ public class UIController : MonoBehaviour
         }
         // Lights pips 0 through LevelIndex, e.g. LevelIndex 2 lights three pips. Assumes exactly
         // five pips exist once Setup has made them.
-        for (int i = 0; instance.m_Pips != null && i < 5; i++)
+        for (int i = 0; instance.m_Pips != null && i < LevelController.NUM_SUB_LEVELS; i++)
         {
             instance.m_Pips[i].SetBool("on", instance.m_GameManager.LevelController.LevelIndex + 1 > i);
         }
@@ -238,10 +238,10 @@ public class UIController : MonoBehaviour
 
             // Integer division groups levels by five: level 7 gives (6/5)+1 = 2 as current and 3
             // as next. Level 5 gives 1 and 2.
-            instance.m_CurrentLevelText.text = string.Empty + (Mathf.FloorToInt((level - 1)/5)+1);
-            instance.m_NextLevelText.text = string.Empty + (Mathf.FloorToInt((level - 1)/5)+2);
+            instance.m_CurrentLevelText.text = string.Empty + (Mathf.FloorToInt((level - 1)/LevelController.NUM_SUB_LEVELS)+1);
+            instance.m_NextLevelText.text = string.Empty + (Mathf.FloorToInt((level - 1)/LevelController.NUM_SUB_LEVELS)+2);
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < LevelController.NUM_SUB_LEVELS; i++)
             {
                 // Lights only the pips before LevelIndex, so the current level's pip comes on only
                 // in ShowCompleteBanner.
